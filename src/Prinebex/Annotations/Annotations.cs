@@ -63,4 +63,12 @@ namespace Prinebex.Annotations
         WithMembers = Itself | Members
 
     }
+
+    /// <summary>
+    /// Marks the method that raises PropertyChanged for the property named by its argument.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+    {
+    }
 }
