@@ -45,26 +45,26 @@ namespace Prinebex.Features.Pages
         private void OnEnter(object sender, RoutedEventArgs e)
         {
             // Calculates once at entry, because Sample only emits after a change occurs.
-            Calculator.Calculate(this.Data);
+            Calculation.Calculator.Calculate(this.Data);
             // Sample emits at most the latest change per interval, so rapid typing triggers one
             // recalculation rather than one per keystroke.
             _subscriptions.Add(Data.OcenyKontrolizarzadczej.CollectionItemsChange(p => p.WartoscLicznik)
                 .Sample(TimeSpan.FromMilliseconds(350))
-                .Subscribe(args => Calculator.Calculate(Data)));
+                .Subscribe(args => Calculation.Calculator.Calculate(Data)));
             _subscriptions.Add(Data.OcenyKontrolizarzadczej.CollectionItemsChange(p => p.WartoscMianownik)
                 .Sample(TimeSpan.FromMilliseconds(350))
-                .Subscribe(args => Calculator.Calculate(Data)));
+                .Subscribe(args => Calculation.Calculator.Calculate(Data)));
             _subscriptions.Add(Data.OcenyKontrolizarzadczej.CollectionItemsChange(p => p.WartoscWskaznika)
                 .Sample(TimeSpan.FromMilliseconds(550))
-                .Subscribe(args => Calculator.Calculate(Data)));
+                .Subscribe(args => Calculation.Calculator.Calculate(Data)));
             _subscriptions.Add(Data.OcenyKontrolizarzadczej
                 .CollectionItemsChange(p => p.UwzglednijPrzyObliczeniach)
                 .Sample(TimeSpan.FromMilliseconds(550))
-                .Subscribe(args => Calculator.Calculate(Data)));
+                .Subscribe(args => Calculation.Calculator.Calculate(Data)));
             _subscriptions.Add(Data.OcenyKontrolizarzadczej
                 .CollectionChanges()
                 .Sample(TimeSpan.FromMilliseconds(550))
-                .Subscribe(args => Calculator.Calculate(Data)));
+                .Subscribe(args => Calculation.Calculator.Calculate(Data)));
         }
         private void OnLeave(object sender, RoutedEventArgs routedEventArgs)
         {

@@ -24,7 +24,7 @@ namespace Prinebex.Features.Pages
         /// </summary>
         private void OnEnter(object sender, RoutedEventArgs e)
         {
-            Calculator.Calculate(this.Data);
+            Calculation.Calculator.Calculate(this.Data);
         }
     }
 }
