@@ -41,16 +41,17 @@ namespace Prinebex.Tests
                 Assert.True(Eventually(() => runs == 1));
 
                 indicator.WartoscWskaznika = "0";
-                Assert.True(Eventually(() => data.SredniPoziomStandardu == 3m));
+                Assert.True(Eventually(() => runs == 2));
                 Assert.Equal(3, indicator.UstalonyPoziomWskaznika);
+                Assert.Equal(3m, data.SredniPoziomStandardu);
 
                 data.OcenyKontrolizarzadczej.Remove(indicator);
-                Assert.True(Eventually(() => data.SredniPoziomStandardu == 0m));
-                var runsAfterRemoval = runs;
+                Assert.True(Eventually(() => runs == 3));
+                Assert.Equal(0m, data.SredniPoziomStandardu);
 
                 indicator.WartoscWskaznika = "5";
                 Thread.Sleep(1200);
-                Assert.Equal(runsAfterRemoval, runs);
+                Assert.Equal(3, runs);
             }
         }
     }
