@@ -50,8 +50,6 @@ namespace TheArtOfDev.HtmlRenderer.PdfSharp
             }
 
             gfx?.Dispose();
-            if (document.PageCount == 0)
-                document.AddPage().Size = pageSize;
             return document;
         }
 
