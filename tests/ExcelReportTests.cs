@@ -12,11 +12,11 @@ namespace Prinebex.Tests
         [Fact]
         public void ReportCarriesTheAveragesPointsAndRatings()
         {
-            var form = ProgramStart.ComputedForm(new FormService(), "Starostwo Excel", "2038");
+            var form = ProgramStart.ComputedForm(new FormService(), "Starostwo Powiatowe/Wydział Finansowy", "2038");
 
             ExcelService.GenerateReport(form);
 
-            var report = Assert.Single(Directory.GetFiles(ProgramStart.ResultDirectory, "Starostwo Excel_2038_*.xlsx"));
+            var report = Assert.Single(Directory.GetFiles(ProgramStart.ResultDirectory, "Starostwo Powiatowe_Wydział Finansowy_2038_*.xlsx"));
             using (var package = new ExcelPackage(new FileInfo(report)))
             {
                 var summary = package.Workbook.Worksheets["Podsumowanie"];

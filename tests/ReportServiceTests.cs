@@ -15,7 +15,7 @@ namespace Prinebex.Tests
         [Fact]
         public void DeclarationIsSavedAsPdfBeforeTheViewerFailsToOpen()
         {
-            var form = ProgramStart.ComputedForm(new FormService(), "Gmina Łęczna", "2039");
+            var form = ProgramStart.ComputedForm(new FormService(), "Urząd Gminy Łęczna/Referat Finansowy", "2039");
             form.Oswiadczenie.Imie = "Żaneta";
             form.Oswiadczenie.Nazwisko = "Wójcik";
             form.Oswiadczenie.Stanowisko = "Wójt Gminy";
@@ -28,13 +28,13 @@ namespace Prinebex.Tests
             // There is no viewer here: the error of opening the saved file reaches the caller, as written.
             Assert.Throws<Win32Exception>(() => ReportService.GenerateReport(form));
 
-            var report = Assert.Single(Directory.GetFiles(ProgramStart.ResultDirectory, "Gmina Łęczna_2039_*.pdf"));
+            var report = Assert.Single(Directory.GetFiles(ProgramStart.ResultDirectory, "Urząd Gminy Łęczna_Referat Finansowy_2039_*.pdf"));
             string text;
             using (var pdf = PdfDocument.Open(report))
                 text = string.Join("\n", pdf.GetPages().Select(page => page.Text));
             File.Delete(report);
 
-            foreach (var expected in new[] { "Gmina Łęczna", "za rok 2039", "Żaneta Wójcik", "Wójt Gminy", "skarg mieszkańców", "Brak zastrzeżeń.", "Szkolenie kadry kierowniczej." })
+            foreach (var expected in new[] { "Urząd Gminy Łęczna/Referat Finansowy", "za rok 2039", "Żaneta Wójcik", "Wójt Gminy", "skarg mieszkańców", "Brak zastrzeżeń.", "Szkolenie kadry kierowniczej." })
                 Assert.Contains(expected, text);
             Assert.Contains("[X] A. w wystarczającym", text);
             Assert.Contains("[X] samooceny", text);

@@ -26,7 +26,7 @@ namespace Prinebex.Tests
         {
             var data = new OcenaKontroliZarzadczejKategoria();
             var runs = 0;
-            // As CeleStandardyWizardPage.OnEnter subscribes.
+            // As CeleStandardyWizardPage.OnEnter subscribes, less the hand-over to the UI thread (no dispatcher runs here).
             Calculator.Calculate(data);
             using (data.OcenyKontrolizarzadczej.CollectionItemsChange(p => p.WartoscWskaznika)
                        .Sample(TimeSpan.FromMilliseconds(550))

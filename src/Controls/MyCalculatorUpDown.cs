@@ -52,14 +52,15 @@ namespace Prinebex.Features.Controls
         private void ExecuteCalculatorButtonClick(object sender, ExecutedRoutedEventArgs e)
         {
             //Command Invoked when one of Calculator buttons is clicked.
-            if ((Calculator.CalculatorButtonType)e.Parameter == Calculator.CalculatorButtonType.Equal)
-            {
-                SetValue();
-            }
             // The calculator's private button processing is invoked by reflection to keep the
             // normal calculator behaviour. This depends on a method with that exact name existing
             // on the Calculator type.
             _calculator.GetType().GetTypeInfo().GetDeclaredMethod(ProcessCalculatorButton).Invoke(_calculator, new object[] { e.Parameter });
+            // Equal is taken after processing, when the display shows the result.
+            if ((Calculator.CalculatorButtonType)e.Parameter == Calculator.CalculatorButtonType.Equal)
+            {
+                SetValue();
+            }
         }
 
         private void SetValue()

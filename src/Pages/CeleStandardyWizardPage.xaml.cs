@@ -47,23 +47,29 @@ namespace Prinebex.Features.Pages
             // Calculates once at entry, because Sample only emits after a change occurs.
             Calculation.Calculator.Calculate(this.Data);
             // Sample emits at most the latest change per interval, so rapid typing triggers one
-            // recalculation rather than one per keystroke.
+            // recalculation rather than one per keystroke. Each recalculation is handed to the UI
+            // thread, so none runs beside another or beside an edit of the rows.
             _subscriptions.Add(Data.OcenyKontrolizarzadczej.CollectionItemsChange(p => p.WartoscLicznik)
                 .Sample(TimeSpan.FromMilliseconds(350))
+                .ObserveOnDispatcher()
                 .Subscribe(args => Calculation.Calculator.Calculate(Data)));
             _subscriptions.Add(Data.OcenyKontrolizarzadczej.CollectionItemsChange(p => p.WartoscMianownik)
                 .Sample(TimeSpan.FromMilliseconds(350))
+                .ObserveOnDispatcher()
                 .Subscribe(args => Calculation.Calculator.Calculate(Data)));
             _subscriptions.Add(Data.OcenyKontrolizarzadczej.CollectionItemsChange(p => p.WartoscWskaznika)
                 .Sample(TimeSpan.FromMilliseconds(550))
+                .ObserveOnDispatcher()
                 .Subscribe(args => Calculation.Calculator.Calculate(Data)));
             _subscriptions.Add(Data.OcenyKontrolizarzadczej
                 .CollectionItemsChange(p => p.UwzglednijPrzyObliczeniach)
                 .Sample(TimeSpan.FromMilliseconds(550))
+                .ObserveOnDispatcher()
                 .Subscribe(args => Calculation.Calculator.Calculate(Data)));
             _subscriptions.Add(Data.OcenyKontrolizarzadczej
                 .CollectionChanges()
                 .Sample(TimeSpan.FromMilliseconds(550))
+                .ObserveOnDispatcher()
                 .Subscribe(args => Calculation.Calculator.Calculate(Data)));
         }
         private void OnLeave(object sender, RoutedEventArgs routedEventArgs)

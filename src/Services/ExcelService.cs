@@ -147,8 +147,8 @@ namespace Prinebex.Features.Services
         public static void GenerateReport(NarzedzieOcenyEfektywnejKontroliZarzadczej data)
         {
             // The name carries the time only to the minute, so two reports in one minute get the
-            // same path. The unit name must be valid in a file name.
-            String fileName = string.Format("{0}_{1}_{2:yyyyMMdd_HHmm}.xlsx", data.NazwaJednostkiOrganizacyjnej, data.Rok, DateTime.Now);
+            // same path. Characters of the unit name that a file name cannot hold become underscores.
+            String fileName = string.Format("{0}_{1}_{2:yyyyMMdd_HHmm}.xlsx", string.Join("_", data.NazwaJednostkiOrganizacyjnej.Split(Path.GetInvalidFileNameChars())), data.Rok, DateTime.Now);
             var fullPath = Path.Combine(ResultDirectory, fileName);
             // An existing file at that path is opened and its sheets are reused, not replaced.
             using (var package = new ExcelPackage(new FileInfo(fullPath)))

@@ -19,8 +19,9 @@ namespace Prinebex.Features.Services
         public static void GenerateReport(NarzedzieOcenyEfektywnejKontroliZarzadczej data)
         {
             // The minute-level timestamp keeps earlier reports; two reports in the same minute for
-            // one unit and year share a name and the later one replaces the earlier.
-            var reportFile = $"{data.NazwaJednostkiOrganizacyjnej}_{data.Rok}_{DateTime.Now:yyyyMMdd_HHmm}.pdf";
+            // one unit and year share a name and the later one replaces the earlier. Characters of
+            // the unit name that a file name cannot hold become underscores.
+            var reportFile = $"{string.Join("_", data.NazwaJednostkiOrganizacyjnej.Split(Path.GetInvalidFileNameChars()))}_{data.Rok}_{DateTime.Now:yyyyMMdd_HHmm}.pdf";
             var reportFileNameWithPath = Path.Combine(ResultDirectory, reportFile);
             string reportBody = GetReportBodyFromResource(ReportEmbededUri);
             ReportData reportData = GetReportData(data);
