@@ -19,8 +19,7 @@ namespace TheArtOfDev.HtmlRenderer.PdfSharp
         {
             // PDFsharp finds no fonts on Linux by itself. The fallback is asked only for a font that the
             // system does not have, so Windows keeps its own fonts.
-            if (GlobalFontSettings.FallbackFontResolver == null)
-                GlobalFontSettings.FallbackFontResolver = new global::PdfSharp.Snippets.Font.FailsafeFontResolver();
+            GlobalFontSettings.FallbackFontResolver = new global::PdfSharp.Snippets.Font.FailsafeFontResolver();
         }
 
         public static PdfDocument GeneratePdf(string html, PageSize pageSize)
@@ -55,7 +54,7 @@ namespace TheArtOfDev.HtmlRenderer.PdfSharp
 
         private static string ToText(string html)
         {
-            var text = Regex.Replace(html ?? string.Empty, @"<(head|style|script)\b.*?</\1\s*>", string.Empty,
+            var text = Regex.Replace(html, @"<(head|style|script)\b.*?</\1\s*>", string.Empty,
                 RegexOptions.Singleline | RegexOptions.IgnoreCase);
             text = Regex.Replace(text, @"\s+", " ");
             text = Regex.Replace(text, @"<br\s*/?>|</(p|div|h[1-6]|tr|li|table|ul|ol)\s*>", "\n", RegexOptions.IgnoreCase);
