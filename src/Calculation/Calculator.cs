@@ -140,14 +140,14 @@ namespace Prinebex.Features.Calculation
 
             // If either input fails to parse, the value stays empty and so matches no level.
             string result = string.Empty;
-            decimal mianownik;
-            if (Decimal.TryParse(ocenaKontroliZarzadczej.WartoscLicznik?.Replace(".", ","), out mianownik))
+            decimal licznik;
+            if (Decimal.TryParse(ocenaKontroliZarzadczej.WartoscLicznik?.Replace(".", ","), out licznik))
             {
-                decimal licznik;
-                if (Decimal.TryParse(ocenaKontroliZarzadczej.WartoscMianownik?.Replace(".", ","), out licznik))
+                decimal mianownik;
+                if (Decimal.TryParse(ocenaKontroliZarzadczej.WartoscMianownik?.Replace(".", ","), out mianownik))
                 {
                     // A zero denominator yields "0" rather than a division error.
-                    result = licznik != Decimal.Zero ? Math.Round(mianownik / licznik * 100, 2, MidpointRounding.AwayFromZero).ToString() : 0.ToString();
+                    result = mianownik != Decimal.Zero ? Math.Round(licznik / mianownik * 100, 2, MidpointRounding.AwayFromZero).ToString() : 0.ToString();
                 }
             }
 
