@@ -25,9 +25,9 @@ namespace Prinebex.Features.Data
             // Zero means no data. Values above 3 yield an empty text.
             if (wartosc == decimal.Zero)
                 return "WYPEŁNIJ DANE W ARKUSZU, ABY POZNAĆ OCENĘ KONTROLI ZARZĄDCZEJ";
-            if (wartosc <= (decimal) 1.5)
+            if (wartosc <= 1.5m)
                 return "NIE FUNKCJONOWAŁA ADEKWATNA, SKUTECZNA I EFEKTYWNA KONTROLA ZARZĄDCZA";
-            if (wartosc <= (decimal) 2.5)
+            if (wartosc <= 2.5m)
                 return "W OGRANICZONYM STOPNIU FUNKCJONOWAŁA ADEKWATNA, SKUTECZNA I EFEKTYWNA KONTROLA ZARZĄDCZA";
             if (wartosc <= 3)
                 return "W WYSTARCZAJĄCYM STOPNIU FUNKCJONOWAŁA ADEKWATNA, SKUTECZNA I EFEKTYWNA KONTROLA ZARZĄDCZA";

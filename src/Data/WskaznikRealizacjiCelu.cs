@@ -26,9 +26,9 @@ namespace Prinebex.Features.Data
             // to 2.5 partly achieved, and up to 3 achieved. A value above 3 gives an empty text.
             if (wartosc == decimal.Zero)
                 return "WYPEŁNIJ DANE W ARKUSZU, ABY POZNAĆ STOPIEŃ REALIZACJI CELU";
-            if (wartosc <= (decimal) 1.5)
+            if (wartosc <= 1.5m)
                 return "CEL NIE ZOSTAŁ ZREALIZOWANY";
-            if (wartosc <= (decimal) 2.5)
+            if (wartosc <= 2.5m)
                 return "CEL ZOSTAŁ CZĘŚCIOWO ZREALIZOWANY";
             if (wartosc <= 3)
                 return "CEL ZOSTAŁ ZREALIZOWANY";
