@@ -46,9 +46,7 @@ namespace Prinebex.Features.Pages
 
                 // The year defaults to the previous calendar year; a run in 2025 proposes "2024".
                 // Setting Rok here also loads that year's form and rebuilds the wizard pages.
-                var year = DateTime.Now;
-                year = year.AddYears(-1);
-                Rok = year.Year.ToString();
+                Rok = DateTime.Now.AddYears(-1).Year.ToString();
 
                 _initialized = true;
             };
@@ -118,7 +116,7 @@ namespace Prinebex.Features.Pages
         {
             // The count is read once before the loop, because removing pages shrinks the
             // collection.
-            for (int count = _pages.Count - 2, i = 0; i < count; i++)
+            for (int count = pages.Count - 2, i = 0; i < count; i++)
                 pages.RemoveAt(2);
 
             foreach (var celeStandard in _formService.Form.CeleiStandardy)
@@ -160,7 +158,7 @@ namespace Prinebex.Features.Pages
 
                 var configFile = Path.Combine(configPath, $"{Rok}.pdf");
                 if (File.Exists(configFile))
-                    file = Path.Combine(configPath, $"{Rok}.pdf");
+                    file = configFile;
 
                 File.Copy(file, resultFile);
             }
@@ -185,7 +183,7 @@ namespace Prinebex.Features.Pages
 
                 var configFile = Path.Combine(configPath, $"{Rok}.xlsx");
                 if (File.Exists(configFile))
-                    file = Path.Combine(configPath, $"{Rok}.xlsx");
+                    file = configFile;
 
                 File.Copy(file, resultFile);
             }
