@@ -28,11 +28,11 @@ namespace Prinebex.Features.Services
         public static NarzedzieOcenyEfektywnejKontroliZarzadczej Parse(string excelFile)
         {
             var result = new NarzedzieOcenyEfektywnejKontroliZarzadczej();
-            using (var pck = new ExcelPackage(new FileInfo(excelFile)))
+            using (var package = new ExcelPackage(new FileInfo(excelFile)))
             {
                 // Data starts at row 4. Reading stops at the first empty cell in column 2, so a
                 // blank row ends the list even if more rows follow.
-                var worksheet = pck.Workbook.Worksheets["cele i standardy"];
+                var worksheet = package.Workbook.Worksheets["cele i standardy"];
                 if (worksheet != null)
                 {
                     int d = 0;
@@ -67,7 +67,7 @@ namespace Prinebex.Features.Services
                             // Columns 3 to 6 must all be filled, because an empty cell has a null
                             // value and ToString throws. A bold standard name marks the standard
                             // as required.
-                            var ockz = new OcenaKontroliZarzadczej
+                            var ocena = new OcenaKontroliZarzadczej
                             {
                                 StandardyKontoliZarzadczej = worksheet.Cells[4 + d, 2].Value.ToString(),
                                 Wymagany = worksheet.Cells[4 + d, 2].Style.Font.Bold,
@@ -77,12 +77,12 @@ namespace Prinebex.Features.Services
                                 PoziomWskaznika3 = worksheet.Cells[4 + d, 6].Value.ToString()
                             };
                             // The indicator type comes from the level 1 text alone.
-                            ockz.TypWskaznika = TypWskaznikaParser.ToTypWskaznika(ockz.PoziomWskaznika1);
+                            ocena.TypWskaznika = TypWskaznikaParser.ToTypWskaznika(ocena.PoziomWskaznika1);
                             // The standard number is the second part. "1.2. Name" splits into "1",
                             // "2" and " Name", giving 2. "1.2 Name" leaves "2 Name", which does
                             // not parse and gives 0.
-                            ockz.Lp = GetNumber(ockz.StandardyKontoliZarzadczej, 2);
-                            category.OcenyKontrolizarzadczej.Add(ockz);
+                            ocena.Lp = GetNumber(ocena.StandardyKontoliZarzadczej, 2);
+                            category.OcenyKontrolizarzadczej.Add(ocena);
                         }
                         d++;
                     }
@@ -93,7 +93,7 @@ namespace Prinebex.Features.Services
                     }
                 }
 
-                worksheet = pck.Workbook.Worksheets["ocena łączna"];
+                worksheet = package.Workbook.Worksheets["ocena łączna"];
                 if (worksheet != null)
                 {
                     int d = 0;
@@ -153,8 +153,8 @@ namespace Prinebex.Features.Services
             // An existing file at that path is opened and its sheets are reused, not replaced.
             using (var package = new ExcelPackage(new FileInfo(fullPath)))
             {
-                CreateSummaryWorkbook(GetWorkSheet(package.Workbook.Worksheets, "Podsumowanie"), data);
-                TotalRatingWorkbook(GetWorkSheet(package.Workbook.Worksheets, "Ocena Łączna"), data);
+                CreateSummaryWorksheet(GetWorkSheet(package.Workbook.Worksheets, "Podsumowanie"), data);
+                TotalRatingWorksheet(GetWorkSheet(package.Workbook.Worksheets, "Ocena Łączna"), data);
                 package.Save();
             }
 
@@ -195,7 +195,7 @@ namespace Prinebex.Features.Services
         /// </summary>
         /// <param name="worksheet">Worksheet do wypełnienie informacji</param>
         /// <param name="data">Aktywna wersja aplikacji</param>
-        private static void CreateSummaryWorkbook(ExcelWorksheet worksheet, NarzedzieOcenyEfektywnejKontroliZarzadczej data)
+        private static void CreateSummaryWorksheet(ExcelWorksheet worksheet, NarzedzieOcenyEfektywnejKontroliZarzadczej data)
         {
             worksheet.Cells[1, 1].Value = "Podsumowanie - standardy kontroli zarządczej";
             worksheet.Cells[1, 1, 1, 2].Merge = true;
@@ -231,7 +231,7 @@ namespace Prinebex.Features.Services
         /// </summary>
         /// <param name="worksheet">Worksheet do wypełnienie informacji</param>
         /// <param name="data">Aktywna wersja aplikacji</param>
-        private static void TotalRatingWorkbook(ExcelWorksheet worksheet, NarzedzieOcenyEfektywnejKontroliZarzadczej data)
+        private static void TotalRatingWorksheet(ExcelWorksheet worksheet, NarzedzieOcenyEfektywnejKontroliZarzadczej data)
         {
             worksheet.Cells[1, 1].Value = "Ocena Łączna";
             worksheet.Cells[1, 1, 1, 2].Merge = true;
@@ -343,11 +343,11 @@ namespace Prinebex.Features.Services
             int result = 0;
 
             // Empty parts are dropped, so "1..2" reads the same as "1.2". A null name throws.
-            var s = nameWithNumber.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
+            var parts = nameWithNumber.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
             // Too few parts, or a part that does not parse, gives 0. deep must be 1 or more.
-            if (s.Length >= deep)
+            if (parts.Length >= deep)
             {
-                int.TryParse(s[deep - 1], out result);
+                int.TryParse(parts[deep - 1], out result);
 
                 return result;
             }
